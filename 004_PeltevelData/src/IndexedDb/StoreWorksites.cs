@@ -1,7 +1,8 @@
 using Microsoft.JSInterop;
 using Peltevel.Interfaces;
+using Peltevel.Data.IndexedDb;
 
-namespace Peltevel.Data.IndexedDb
+namespace Peltevel.Data
 {
     /// <summary>
     /// Worksite store; adds nothing beyond its base class.
