@@ -173,7 +173,7 @@ namespace Peltevel.Ft.Worksites
 
         // With Immediate set, TextChanged fires on every keystroke instead of on blur, which is
         // what drives the live validation.
-        Bolero.Node nameField = Bolero.Node.NewComponent(typeof(MudBlazor.MudTextFieldString), ListModule.OfArray(new[]
+        Bolero.Node nameField = Bolero.Node.NewComponent(typeof(MudBlazor.MudTextField<string>), ListModule.OfArray(new[]
         {
           Bolero.Attr.NewAttr("Label", "Name"),
           Bolero.Attr.NewAttr("Immediate", true),
