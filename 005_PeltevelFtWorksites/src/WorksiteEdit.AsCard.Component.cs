@@ -1,4 +1,3 @@
-using Microsoft.FSharp.Core;
 namespace Peltevel.Ft.Worksites
 {
   public static partial class WorksiteEdit

@@ -76,7 +76,7 @@ namespace Blazor.IndexedDB.WebAssembly
             lock (stored)
             {
                 foreach (PropertyInfo set in Sets())
-                    stored[set.Name] = ((IStoredSet)set.GetValue(this))?.Save();
+                    stored[set.Name] = ((IStoredSet)set.GetValue(this)).Save();
             }
             return Task.CompletedTask;
         }
