@@ -66,6 +66,24 @@ namespace Peltevel.Tests
             Assert.NotEqual(Guid.Empty, stored.Id);
         }
 
+        [Fact]
+        public void A_second_save_while_the_first_is_writing_starts_no_second_write()
+        {
+            var db = Services.GetRequiredService<WorksiteDbServ>();
+            var dialog = Services.GetRequiredService<IDialogService>();
+            var navigation = Services.GetRequiredService<NavigationManager>();
+            var dto = new WorksiteDto { NameValue = "North Quarry" };
+
+            var (saving, firstWrite) = WorksiteEdit.AsCard.update(db, dialog, navigation, WorksiteEdit.Message.DbSave,
+                new WorksiteEdit.ViewModel(dto, "/worksites", true, false, null));
+            Guid id = dto.Id;
+            var (_, secondWrite) = WorksiteEdit.AsCard.update(db, dialog, navigation, WorksiteEdit.Message.DbSave, saving);
+
+            Assert.Single(firstWrite);
+            Assert.Empty(secondWrite);
+            Assert.Equal(id, dto.Id);
+        }
+
         [Theory]
         [InlineData("", "Must not be blank.")]
         [InlineData("Sixteen letters!", "Must be at most 15 characters.")]

@@ -90,6 +90,11 @@ namespace Peltevel.Ft.Worksites
           }
           case 4:
           {
+            // A save already under way is not started again, so one record is written per save.
+            if (model.isSaving)
+            {
+              return new Tuple<WorksiteEdit.ViewModel, FSharpList<FSharpFunc<FSharpFunc<WorksiteEdit.Message, Unit>, Unit>>>(model, FSharpList<FSharpFunc<FSharpFunc<WorksiteEdit.Message, Unit>, Unit>>.Empty);
+            }
             // Validation runs again at save time, because a DbSave can be dispatched even though
             // the button is disabled in the view.
             FSharpResult<Worksite, ValidationFailure> validation = Dto.Validate.AndConvertToWorksite(model.dto);
