@@ -114,10 +114,10 @@ namespace Peltevel.Ft.Worksites
           case 5:
           {
             Exception exception = ((WorksiteEdit.Message.DbExceptionRaised)message).item;
-            // The inner exception is stored, not the exception itself, so the message and the
-            // exception kept in ErrorBasic can come from different levels.
-            ErrorBasic errorBasic = new ErrorBasic(exception.Message, exception.InnerException, true);
-            return new Tuple<WorksiteEdit.ViewModel, FSharpList<FSharpFunc<FSharpFunc<WorksiteEdit.Message, Unit>, Unit>>>(new WorksiteEdit.ViewModel(model.dto, model.endPointLinkValue, model.saveEnabled, model.isSaving, FSharpOption<ErrorBasic>.Some(errorBasic)), Elmish.Cmd.OfFunc.result<WorksiteEdit.Message>(WorksiteEdit.Message.NewDisplayPanicDialog(exception, exception.Message)));
+            // The exception itself is stored with its message, and Saving is cleared as on every
+            // other outcome of the write.
+            ErrorBasic errorBasic = new ErrorBasic(exception.Message, exception, true);
+            return new Tuple<WorksiteEdit.ViewModel, FSharpList<FSharpFunc<FSharpFunc<WorksiteEdit.Message, Unit>, Unit>>>(new WorksiteEdit.ViewModel(model.dto, model.endPointLinkValue, model.saveEnabled, false, FSharpOption<ErrorBasic>.Some(errorBasic)), Elmish.Cmd.OfFunc.result<WorksiteEdit.Message>(WorksiteEdit.Message.NewDisplayPanicDialog(exception, exception.Message)));
           }
           case 6:
           {

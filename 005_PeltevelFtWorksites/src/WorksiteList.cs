@@ -222,12 +222,12 @@ namespace Peltevel.Ft.Worksites {
                             var exception = ((Message.DbExceptionRaised)msg).Item;
 
                             // An exception thrown by the read is treated as a panic. Its Message
-                            // becomes the error text, its InnerException is kept, and the dialog
-                            // is raised with the same text.
-                            ErrorBasic error = new ErrorBasic(exception.Message, exception.InnerException, true);
+                            // becomes the error text, the exception itself is kept, Loading is
+                            // cleared, and the dialog is raised with the same text.
+                            ErrorBasic error = new ErrorBasic(exception.Message, exception, true);
 
                             return new Tuple<WorksiteListModel, FSharpList<FSharpFunc<FSharpFunc<Message, Unit>, Unit>>>(
-                                new WorksiteListModel(model.Worksites, model.Loading,
+                                new WorksiteListModel(model.Worksites, false,
                                     FSharpOption<ErrorBasic>.Some(error),
                                     model.ViewContainer, model.Request, model.AppAlertService
                                 ), Cmd.OfFunc.result(Message.NewDisplayPanicDialog(exception, exception.Message)));
