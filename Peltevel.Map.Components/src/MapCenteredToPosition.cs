@@ -1,32 +1,31 @@
 using Darnton.Blazor.Leaflet;
 using Darnton.Blazor.Leaflet.LeafletMap;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.CompilerServices;
 using Microsoft.AspNetCore.Components.Rendering;
 
 namespace Peltevel.Map.Components
 {
     public class MapCenteredToPosition : ComponentBase
     {
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Sequence numbers 0 to 11 must stay fixed per source position, since Blazor diffs
             // renders by them; renumbering or reusing one breaks updates.
-            __builder.AddMarkupContent(0, "<h3>Map (testing)</h3>\r\n");
-            __builder.OpenElement(1, "h5");
-            __builder.AddContent(2, "Lat=");
-            __builder.AddContent(3, Latitude);
-            __builder.CloseElement();
-            __builder.AddMarkupContent(4, "\r\n");
-            __builder.OpenElement(5, "h5");
-            __builder.AddContent(6, "Lon=");
-            __builder.AddContent(7, Longitude);
-            __builder.CloseElement();
-            __builder.AddMarkupContent(8, "\r\n");
-            __builder.OpenComponent<LeafletMap>(9);
-            __builder.AddAttribute(10, "Map", RuntimeHelpers.TypeCheck(PositionMap));
-            __builder.AddAttribute(11, "TileLayer", RuntimeHelpers.TypeCheck(PositionTileLayer));
-            __builder.CloseComponent();
+            builder.AddMarkupContent(0, "<h3>Map (testing)</h3>\r\n");
+            builder.OpenElement(1, "h5");
+            builder.AddContent(2, "Lat=");
+            builder.AddContent(3, Latitude);
+            builder.CloseElement();
+            builder.AddMarkupContent(4, "\r\n");
+            builder.OpenElement(5, "h5");
+            builder.AddContent(6, "Lon=");
+            builder.AddContent(7, Longitude);
+            builder.CloseElement();
+            builder.AddMarkupContent(8, "\r\n");
+            builder.OpenComponent<LeafletMap>(9);
+            builder.AddAttribute(10, "Map", PositionMap);
+            builder.AddAttribute(11, "TileLayer", PositionTileLayer);
+            builder.CloseComponent();
         }
 
         protected Darnton.Blazor.Leaflet.LeafletMap.Map PositionMap;
