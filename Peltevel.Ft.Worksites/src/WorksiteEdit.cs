@@ -93,46 +93,46 @@ namespace Peltevel.Ft.Worksites
       {
         case 1:
         {
-          WorksiteEdit.Message.SetEndPointLink _this1 = (WorksiteEdit.Message.SetEndPointLink)_this;
-          WorksiteEdit.Message.SetEndPointLink that1 = (WorksiteEdit.Message.SetEndPointLink)that;
-          return string.Equals(_this1.item, that1.item);
+          WorksiteEdit.Message.SetEndPointLink thisCase = (WorksiteEdit.Message.SetEndPointLink)_this;
+          WorksiteEdit.Message.SetEndPointLink thatCase = (WorksiteEdit.Message.SetEndPointLink)that;
+          return string.Equals(thisCase.item, thatCase.item);
         }
         case 2:
         {
-          WorksiteEdit.Message.UpdateWorksiteName _this2 = (WorksiteEdit.Message.UpdateWorksiteName)_this;
-          WorksiteEdit.Message.UpdateWorksiteName that2 = (WorksiteEdit.Message.UpdateWorksiteName)that;
-          return string.Equals(_this2.item, that2.item);
+          WorksiteEdit.Message.UpdateWorksiteName thisCase = (WorksiteEdit.Message.UpdateWorksiteName)_this;
+          WorksiteEdit.Message.UpdateWorksiteName thatCase = (WorksiteEdit.Message.UpdateWorksiteName)that;
+          return string.Equals(thisCase.item, thatCase.item);
         }
         case 5:
         {
-          WorksiteEdit.Message.DbExceptionRaised _this5 = (WorksiteEdit.Message.DbExceptionRaised)_this;
-          WorksiteEdit.Message.DbExceptionRaised that5 = (WorksiteEdit.Message.DbExceptionRaised)that;
+          WorksiteEdit.Message.DbExceptionRaised thisCase = (WorksiteEdit.Message.DbExceptionRaised)_this;
+          WorksiteEdit.Message.DbExceptionRaised thatCase = (WorksiteEdit.Message.DbExceptionRaised)that;
           // Exceptions compare through comp. Under the default comparer this amounts to
           // Exception.Equals, which is reference equality, so two separately thrown exceptions
           // with the same message are not equal.
-          return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Exception>(comp, _this5.item, that5.item);
+          return LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Exception>(comp, thisCase.item, thatCase.item);
         }
         case 6:
         {
           FSharpResult<Unit, DbError> thisResult = ((WorksiteEdit.Message.DbNoExceptionRaised)_this).item;
           FSharpResult<Unit, DbError> thatResult = ((WorksiteEdit.Message.DbNoExceptionRaised)that).item;
-          return thisResult.Equals((object)thatResult, comp);
+          return thisResult.Equals(thatResult, comp);
         }
         case 7:
         {
           DbError thisError = ((WorksiteEdit.Message.DealWithDbError)_this).item;
           DbError thatError = ((WorksiteEdit.Message.DealWithDbError)that).item;
-          return thisError.Equals((object)thatError, comp);
+          return thisError.Equals(thatError, comp);
         }
         case 10:
         {
-          WorksiteEdit.Message.DisplayPanicDialog _this3 = (WorksiteEdit.Message.DisplayPanicDialog)_this;
-          WorksiteEdit.Message.DisplayPanicDialog that3 = (WorksiteEdit.Message.DisplayPanicDialog)that;
+          WorksiteEdit.Message.DisplayPanicDialog thisCase = (WorksiteEdit.Message.DisplayPanicDialog)_this;
+          WorksiteEdit.Message.DisplayPanicDialog thatCase = (WorksiteEdit.Message.DisplayPanicDialog)that;
           // The exception is compared first, and the text is only checked when the exceptions
           // match.
-          if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Exception>(comp, _this3.item1, that3.item1))
+          if (LanguagePrimitives.HashCompare.GenericEqualityWithComparerIntrinsic<Exception>(comp, thisCase.item1, thatCase.item1))
           {
-            return string.Equals(_this3.item2, that3.item2);
+            return string.Equals(thisCase.item2, thatCase.item2);
           }
           return false;
         }
@@ -160,43 +160,43 @@ namespace Peltevel.Ft.Worksites
       {
         case 1:
         {
-          WorksiteEdit.Message.SetEndPointLink _obj1 = (WorksiteEdit.Message.SetEndPointLink)_this;
-          WorksiteEdit.Message.SetEndPointLink obj1 = (WorksiteEdit.Message.SetEndPointLink)obj;
-          return string.Equals(_obj1.item, obj1.item);
+          WorksiteEdit.Message.SetEndPointLink thisCase = (WorksiteEdit.Message.SetEndPointLink)_this;
+          WorksiteEdit.Message.SetEndPointLink thatCase = (WorksiteEdit.Message.SetEndPointLink)obj;
+          return string.Equals(thisCase.item, thatCase.item);
         }
         case 2:
         {
-          WorksiteEdit.Message.UpdateWorksiteName _obj2 = (WorksiteEdit.Message.UpdateWorksiteName)_this;
-          WorksiteEdit.Message.UpdateWorksiteName obj2 = (WorksiteEdit.Message.UpdateWorksiteName)obj;
-          return string.Equals(_obj2.item, obj2.item);
+          WorksiteEdit.Message.UpdateWorksiteName thisCase = (WorksiteEdit.Message.UpdateWorksiteName)_this;
+          WorksiteEdit.Message.UpdateWorksiteName thatCase = (WorksiteEdit.Message.UpdateWorksiteName)obj;
+          return string.Equals(thisCase.item, thatCase.item);
         }
         case 5:
         {
-          WorksiteEdit.Message.DbExceptionRaised _obj5 = (WorksiteEdit.Message.DbExceptionRaised)_this;
-          WorksiteEdit.Message.DbExceptionRaised obj5 = (WorksiteEdit.Message.DbExceptionRaised)obj;
-          return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Exception>(_obj5.item, obj5.item);
+          WorksiteEdit.Message.DbExceptionRaised thisCase = (WorksiteEdit.Message.DbExceptionRaised)_this;
+          WorksiteEdit.Message.DbExceptionRaised thatCase = (WorksiteEdit.Message.DbExceptionRaised)obj;
+          return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Exception>(thisCase.item, thatCase.item);
         }
         case 6:
         {
-          WorksiteEdit.Message.DbNoExceptionRaised _obj6 = (WorksiteEdit.Message.DbNoExceptionRaised)_this;
-          WorksiteEdit.Message.DbNoExceptionRaised obj6 = (WorksiteEdit.Message.DbNoExceptionRaised)obj;
-          return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpResult<Unit, DbError>>(_obj6.item, obj6.item);
+          WorksiteEdit.Message.DbNoExceptionRaised thisCase = (WorksiteEdit.Message.DbNoExceptionRaised)_this;
+          WorksiteEdit.Message.DbNoExceptionRaised thatCase = (WorksiteEdit.Message.DbNoExceptionRaised)obj;
+          return LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<FSharpResult<Unit, DbError>>(thisCase.item, thatCase.item);
         }
         case 7:
         {
-          WorksiteEdit.Message.DealWithDbError _obj7 = (WorksiteEdit.Message.DealWithDbError)_this;
-          WorksiteEdit.Message.DealWithDbError obj7 = (WorksiteEdit.Message.DealWithDbError)obj;
+          WorksiteEdit.Message.DealWithDbError thisCase = (WorksiteEdit.Message.DealWithDbError)_this;
+          WorksiteEdit.Message.DealWithDbError thatCase = (WorksiteEdit.Message.DealWithDbError)obj;
           // This calls DbError.Equals directly, so a null item on this side throws, while a null
           // on obj's side gives false.
-          return _obj7.item.Equals(obj7.item);
+          return thisCase.item.Equals(thatCase.item);
         }
         case 10:
         {
-          WorksiteEdit.Message.DisplayPanicDialog _obj3 = (WorksiteEdit.Message.DisplayPanicDialog)_this;
-          WorksiteEdit.Message.DisplayPanicDialog obj3 = (WorksiteEdit.Message.DisplayPanicDialog)obj;
-          if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Exception>(_obj3.item1, obj3.item1))
+          WorksiteEdit.Message.DisplayPanicDialog thisCase = (WorksiteEdit.Message.DisplayPanicDialog)_this;
+          WorksiteEdit.Message.DisplayPanicDialog thatCase = (WorksiteEdit.Message.DisplayPanicDialog)obj;
+          if (LanguagePrimitives.HashCompare.GenericEqualityERIntrinsic<Exception>(thisCase.item1, thatCase.item1))
           {
-            return string.Equals(_obj3.item2, obj3.item2);
+            return string.Equals(thisCase.item2, thatCase.item2);
           }
           return false;
         }
@@ -320,10 +320,10 @@ namespace Peltevel.Ft.Worksites
 
       public sealed override bool Equals(object obj)
       {
-        WorksiteEdit.ViewModel obj2_1 = obj as WorksiteEdit.ViewModel;
-        if (obj2_1 != null)
+        WorksiteEdit.ViewModel model = obj as WorksiteEdit.ViewModel;
+        if (model != null)
         {
-          return this.Equals(obj2_1);
+          return this.Equals(model);
         }
         else
         {
@@ -686,10 +686,10 @@ namespace Peltevel.Ft.Worksites
 
       public sealed override bool Equals(object obj)
       {
-        WorksiteEdit.Message obj2_1 = obj as WorksiteEdit.Message;
-        if (obj2_1 != null)
+        WorksiteEdit.Message message = obj as WorksiteEdit.Message;
+        if (message != null)
         {
-          return this.Equals(obj2_1);
+          return this.Equals(message);
         }
         else
         {
