@@ -10,7 +10,7 @@ namespace Peltevel.Ft.Worksites
         {
           get
           {
-            return Elmish.ProgramModule.mkProgram(WorksiteEdit.AsCard.CreateInitialModelFunction<Bolero.ProgramComponent<WorksiteEdit.ViewModel, WorksiteEdit.Message>>(this), new WorksiteEdit.AsCard.UpdateFunction(this.dbService, this.dialog2, this.navigation), WorksiteEdit.AsCard.ViewFunction.Instance);
+            return Elmish.ProgramModule.mkProgram(WorksiteEdit.AsCard.CreateInitialModelFunction<Bolero.ProgramComponent<WorksiteEdit.ViewModel, WorksiteEdit.Message>>(this), new WorksiteEdit.AsCard.UpdateFunction(this.dbService, this.dialog, this.navigation), WorksiteEdit.AsCard.ViewFunction.Instance);
           }
         }
       }

@@ -9,7 +9,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Peltevel.Common.ErrorTypes;
 using Peltevel.IndexedDb;
 using Peltevel.IndexedDb.IndexedDbServ;
-using Peltevel.Interfaces;
 using MudBlazor;
 namespace Peltevel.Ft.Worksites
 {
@@ -101,11 +100,11 @@ namespace Peltevel.Ft.Worksites
             if (validation.IsError)
             {
               ValidationFailure failure = validation.ErrorValue;
-              Log.Debug<string, Guid, ValidationFailure>("[{module}] Cannot save worksite because validation failed: {ValidationResult}", "Components.Worksite", ((IRecord)model.dto).Id, failure);
+              Log.Debug<string, Guid, ValidationFailure>("[{module}] Cannot save worksite because validation failed: {ValidationResult}", "Components.Worksite", model.dto.Id, failure);
               return new Tuple<WorksiteEdit.ViewModel, FSharpList<FSharpFunc<FSharpFunc<WorksiteEdit.Message, Unit>, Unit>>>(model, FSharpList<FSharpFunc<FSharpFunc<WorksiteEdit.Message, Unit>, Unit>>.Empty);
             }
-            ((IRecord)model.dto).Id = Peltevel.Data.SeqGuid.Create();
-            Log.Debug<string, Guid>("[{module}] Saving worksite ID [{WorksiteId}]", "Components.Worksite", ((IRecord)model.dto).Id);
+            model.dto.Id = Peltevel.Data.SeqGuid.Create();
+            Log.Debug<string, Guid>("[{module}] Saving worksite ID [{WorksiteId}]", "Components.Worksite", model.dto.Id);
             FSharpFunc<Dto.WorksiteDto, FSharpAsync<FSharpResult<Unit, DbError>>> write = new WorksiteEdit.AsCard.DbWriteFunction(db);
             // Saving is set to true before the write starts. The Ok result goes to
             // DbNoExceptionRaised, and a thrown exception goes to DbExceptionRaised.
@@ -354,7 +353,7 @@ namespace Peltevel.Ft.Worksites
       {
         internal string endPointLinkValue;
         internal IndexedDbService<Data.StoreWorksites<Dto.WorksiteDto>, Dto.WorksiteDto> dbService;
-        internal IDialogService dialog2;
+        internal IDialogService dialog;
         internal NavigationManager navigation;
 
         [Parameter]
@@ -388,11 +387,11 @@ namespace Peltevel.Ft.Worksites
         {
           get
           {
-            return this.dialog2;
+            return this.dialog;
           }
           set
           {
-            this.dialog2 = value;
+            this.dialog = value;
           }
         }
 
@@ -450,7 +449,7 @@ namespace Peltevel.Ft.Worksites
       {
         public WorksiteEdit.AsCard.Component component;
 
-        public override Tuple<WorksiteEdit.ViewModel, FSharpList<FSharpFunc<FSharpFunc<WorksiteEdit.Message, Unit>, Unit>>> Invoke(TArg _arg1)
+        public override Tuple<WorksiteEdit.ViewModel, FSharpList<FSharpFunc<FSharpFunc<WorksiteEdit.Message, Unit>, Unit>>> Invoke(TArg arg)
         {
           // Each card starts with an empty dto, Save disabled, no saving in progress and no error
           // (null is None). The endpoint link is read from the component at start-up, so changing
