@@ -264,7 +264,7 @@ namespace Peltevel.Ft.Worksites {
                         }
                     //Message.ConvertToWorksite of Dto.WorksiteDto list
                     case 5: {
-                            //For each dto returns a maybe PelteVel.Worksite.Core.Worksite (if dto has no validation failure)
+                            //For each dto returns a maybe Worksite (if dto has no validation failure)
                             FSharpList<FSharpResult<Worksite, ValidationFailure>> conversionResults =
                                 ListModule.Map(
                                     FSharpFunc<Dto.WorksiteDto, FSharpResult<Worksite, ValidationFailure>>.FromConverter(dto => Dto.Parse.AndConvertToWorksite(dto)),
@@ -280,11 +280,11 @@ namespace Peltevel.Ft.Worksites {
                                         return new WorksiteView.WorksiteViewModel(Guid.Empty, "", failure);
                                     }
 
-                                    Worksite workSite = result.ResultValue;
+                                    Worksite worksite = result.ResultValue;
                                     // A valid worksite gets a ValidationFailure of type NoFailure
                                     // with empty text, so every view model carries a failure value
                                     // whether or not one occurred.
-                                    return new WorksiteView.WorksiteViewModel(workSite.Id.Item, String15Module.value(workSite.Name),
+                                    return new WorksiteView.WorksiteViewModel(worksite.Id.Item, String15Module.value(worksite.Name),
                                         new ValidationFailure("", ValidationFailureType.NoFailure));
                                 });
                             // ToList forces the lazy Select here, so each corrupted record is
